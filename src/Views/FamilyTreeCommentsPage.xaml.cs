@@ -1,0 +1,42 @@
+using System;
+
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using FamilyTree.ViewModels;
+using FamilyTree.Models.DTO;
+
+namespace FamilyTree.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class FamilyTreeCommentsPage : ContentPage
+    {
+        FamilyTreeCommentsViewModel viewModel;
+        public FamilyTreeCommentsPage(int familyId)
+        {
+            InitializeComponent();
+            // The view model is the XAML resource instance, so FamilyId set here reaches the same
+            // object the layout binds to.
+            viewModel = (FamilyTreeCommentsViewModel)this.Resources["viewModel"];
+
+            viewModel.FamilyId = familyId;
+        }
+
+        async void ContentPage_Appearing(object sender, EventArgs e)
+        {
+            await viewModel.GetFamilyTreeCommentsAsync();
+
+            foreach(var commentDTO in viewModel.Comments)
+            {
+                // Each appearance appends to CommentStack without clearing it, so a screen that
+                // appears twice shows the loaded comments again below the earlier ones.
+                CommentStack.Children.Add(new CommentView(commentDTO));
+            }
+        }
+
+        async void Button_Clicked(object sender, EventArgs e)
+        {
+            // Closes the screen with PopModalAsync, so it must have been pushed modally.
+            await this.Navigation.PopModalAsync();
+        }
+    }
+}

@@ -1,0 +1,47 @@
+using System;
+using System.IO;
+using FamilyTree.Helpers;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace FamilyTree.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class VideoViewPage : ContentPage
+    {
+        /// <summary>
+        /// Holds the raw video bytes passed in by the caller, and GetStream wraps them in a new
+        /// stream on each call. With the parameterless constructor this stays null.
+        /// </summary>
+        byte[] currentVideo;
+        public VideoViewPage()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// Keeps the caller's array as it is, without copying it, so later changes to that array
+        /// show up here.
+        /// </summary>
+        public VideoViewPage(byte[] video)
+        {
+            InitializeComponent();
+            currentVideo = video;
+        }
+
+        private Stream GetStream()
+        {
+            return new MemoryStream(this.currentVideo); ;
+        }
+
+        private void ContentPage_Appearing(object sender, EventArgs e)
+        {
+            
+        }
+
+        private async void PlayTapGestureRecognizer_Tapped(object sender, EventArgs e)
+        {
+            
+        }
+    }
+}
