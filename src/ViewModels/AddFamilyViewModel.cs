@@ -1,4 +1,5 @@
 using FamilyTree.Collections;
+using FamilyTree.Models;
 using FamilyTree.Helpers;
 using FamilyTree.Models.DTO;
 using FamilyTree.RestService;

@@ -2,6 +2,7 @@ using System;
 using System.Threading.Tasks;
 using FamilyTree.RestService;
 using FamilyTree.Collections;
+using FamilyTree.Models;
 
 namespace FamilyTree.ViewModels
 {

@@ -1,6 +1,5 @@
 using FamilyTree.Collections;
 using FamilyTree.RestService;
-using FamilyTree.RestService.Authentication;
 using System;
 using System.Threading.Tasks;
 using Xamarin.Essentials;

@@ -1,6 +1,5 @@
 using System;
 using System.Net.Http;
-using FamilyTree.Model;
 using FamilyTree.ViewModels;
 using Newtonsoft.Json;
 using Xamarin.Forms;

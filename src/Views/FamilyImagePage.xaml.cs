@@ -1,3 +1,4 @@
+using FamilyTree.Models;
 using FamilyTree.Models.DTO;
 using FamilyTree.ViewModels;
 using System;
@@ -6,6 +7,7 @@ using System.Threading.Tasks;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using Device = Xamarin.Forms.Device;
 
 namespace FamilyTree.Views
 {
@@ -43,7 +45,7 @@ namespace FamilyTree.Views
         /// view, not only once; the comment list is cleared before refilling so repeat visits don't
         /// duplicate entries.
         /// </summary>
-        async Task ContentPage_Appearing(object sender, EventArgs e)
+        async void ContentPage_Appearing(object sender, EventArgs e)
         {
             viewModel.Busy = true;
             viewModel.TreeType = 0;

@@ -3,6 +3,7 @@ using FamilyTree.Models;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using Device = Xamarin.Forms.Device;
 
 namespace FamilyTree.Views
 {

@@ -1,4 +1,4 @@
-using FamilyTree.ClientModels;
+using FamilyTree.Models;
 using FamilyTree.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,3 +1,4 @@
+using FamilyTree.Models;
 using FamilyTree.Models.DTO;
 using FamilyTree.ViewModels;
 using Newtonsoft.Json;

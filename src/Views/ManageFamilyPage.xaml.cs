@@ -3,13 +3,11 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using FamilyTree;
 
+using FamilyTree.Models;
 using FamilyTree.ViewModels;
-using FamilyTree.Handler;
 using System.Net.Http;
 using Newtonsoft.Json;
-
-using FamilyTree.Services;
-using FamilyTree.Messages;
+using Device = Xamarin.Forms.Device;
 
 namespace FamilyTree.Views {
     [XamlCompilation(XamlCompilationOptions.Compile)]

@@ -18,7 +18,7 @@ namespace FamilyTree.Views
             viewModel = (RegisterViewModel)Resources["viewModel"];
         }
 
-        private async Task RegisterButton_Clicked(object sender, EventArgs e)
+        private async void RegisterButton_Clicked(object sender, EventArgs e)
         {
             await viewModel.ResigterAsync();
             // A null or empty Result means there is nothing to report, so no alert is shown.
@@ -38,7 +38,7 @@ namespace FamilyTree.Views
                 switch (LoginUser.SocailLoginType)
                 {
                     case 1:
-                        viewModel.RegisterUser = new Model.User
+                        viewModel.RegisterUser = new Models.User
                         {
                             FirstName = LoginUser.FbProfile.FirstName,
                             LastName = LoginUser.FbProfile.LastName,
@@ -48,7 +48,7 @@ namespace FamilyTree.Views
                         };
                         break;
                     case 2:
-                        viewModel.RegisterUser = new Model.User
+                        viewModel.RegisterUser = new Models.User
                         {
                             FirstName = LoginUser.TProfile.name,
                             LanguageId = 0,

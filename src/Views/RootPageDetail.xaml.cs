@@ -20,7 +20,7 @@ namespace FamilyTree.Views
             viewModel = (DashboardViewModel)Resources["viewModel"];
 
         }
-        async Task ContentPage_Appearing(object sender, EventArgs e)
+        async void ContentPage_Appearing(object sender, EventArgs e)
         {
             await viewModel.LoadAd();
             // The factory decodes Ad each time the image opens the stream; text that is not valid

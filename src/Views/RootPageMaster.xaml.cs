@@ -1,8 +1,10 @@
+using FamilyTree.Models;
 using FamilyTree.RestService;
 using System;
 using System.Collections.Generic;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using Device = Xamarin.Forms.Device;
 
 namespace FamilyTree.Views
 {

@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace FamilyTree.Views
 {
-    [XamlFilePath("Views\\TreeViewNode.xaml")]
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class TreeViewNode : ContentPage
     {
