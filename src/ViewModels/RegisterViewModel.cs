@@ -65,28 +65,30 @@ namespace FamilyTree.ViewModels
 
         /// <summary>
         /// Returns 0 and sets Result on the first empty field, checked in order: first name, last
-        /// name, email, phone, password.
+        /// name, email, phone, password. A social account (with a SocialId) needs the first name
+        /// only, since its profile gives nothing else.
         /// </summary>
         public async Task<int> ResigterAsync()
         {
             int result = 0;
+            bool social = !string.IsNullOrEmpty(RegisterUser.SocialId);
             if (string.IsNullOrEmpty(this.RegisterUser.FirstName))
             {
                 Result = Translator.Translate("EnterFirstName") ?? "";
             }
-            else if (string.IsNullOrEmpty(this.RegisterUser.LastName))
+            else if (!social && string.IsNullOrEmpty(this.RegisterUser.LastName))
             {
                 Result = Translator.Translate("EnterLastName") ?? "";
             }
-            else if (string.IsNullOrEmpty(this.RegisterUser.Email))
+            else if (!social && string.IsNullOrEmpty(this.RegisterUser.Email))
             {
                 Result = Translator.Translate("EnterYourEmail") ?? "";
             }
-            else if (string.IsNullOrEmpty(this.RegisterUser.Phone))
+            else if (!social && string.IsNullOrEmpty(this.RegisterUser.Phone))
             {
                 Result = Translator.Translate("EnterPhoneNumber") ?? "";
             }
-            else if (string.IsNullOrEmpty(this.RegisterUser.Password))
+            else if (!social && string.IsNullOrEmpty(this.RegisterUser.Password))
             {
                 Result = Translator.Translate("EnterYourPassword") ?? "";
             }
