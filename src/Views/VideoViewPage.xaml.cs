@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using FamilyTree.Helpers;
+using PCLExt.FileStorage;
+using PCLExt.FileStorage.Folders;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -34,9 +36,18 @@ namespace FamilyTree.Views
             return new MemoryStream(this.currentVideo); ;
         }
 
-        private void ContentPage_Appearing(object sender, EventArgs e)
+        /// <summary>
+        /// The phone's own player plays the video: it is written to the local folder and opened.
+        /// </summary>
+        private async void ContentPage_Appearing(object sender, EventArgs e)
         {
-            
+            IFolder videosFolder = await new LocalRootFolder().CreateFolderAsync("Videos", CreationCollisionOption.OpenIfExists);
+            IFile videoFile = await videosFolder.CreateFileAsync("video.mp4", CreationCollisionOption.ReplaceExisting);
+            using (Stream stream = await videoFile.OpenAsync(PCLExt.FileStorage.FileAccess.ReadAndWrite))
+            {
+                GetStream().CopyTo(stream);
+            }
+            Device.OpenUri(new Uri(videoFile.Path));
         }
 
         private async void PlayTapGestureRecognizer_Tapped(object sender, EventArgs e)

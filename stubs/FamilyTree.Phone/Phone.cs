@@ -24,6 +24,7 @@ namespace FamilyTree.Phone
         readonly Action<string> output;
         readonly Queue<AlertArguments> alerts = new Queue<AlertArguments>();
         List<Page> shown = new List<Page>();
+        Page mainPage;
 
         /// <summary>The folder printed and shared files go to (FAMILYTREE_OUT, else a temp folder).</summary>
         public static string OutputFolder => Folder("FAMILYTREE_OUT", Path.Combine(Path.GetTempPath(), "FamilyTree-out"));
@@ -98,6 +99,7 @@ namespace FamilyTree.Phone
             });
 
             shown = new List<Page>();
+            mainPage = null;
             alerts.Clear();
             OnUi(() =>
             {
@@ -154,6 +156,13 @@ namespace FamilyTree.Phone
         /// <summary>Sends Disappearing to pages no longer shown and Appearing to new ones; false when nothing changed.</summary>
         bool ShowPages()
         {
+            if (App?.MainPage != mainPage)
+            {
+                // A new MainPage replaces the whole screen, modal pages included, as on a phone.
+                mainPage = App.MainPage;
+                while (App.NavigationProxy.ModalStack.Count > 0)
+                    App.NavigationProxy.PopModalAsync(false);
+            }
             var now = Chain(App?.NavigationProxy.ModalStack.LastOrDefault() ?? App?.MainPage).ToList();
             if (now.SequenceEqual(shown))
                 return false;
@@ -262,9 +271,9 @@ namespace FamilyTree.Phone
         }
 
         /// <summary>The element's x:Name, from the nearest name scope that knows it.</summary>
-        public static string NameOf(Element element)
+        public static string NameOf(object element, Element within = null)
         {
-            for (Element scope = element; scope != null; scope = scope.Parent)
+            for (Element scope = within ?? (Element)element; scope != null; scope = scope.Parent)
                 if (NameScope.GetNameScope(scope) is NameScope names
                     && ((Dictionary<object, string>)NamesField.GetValue(names)).TryGetValue(element, out var name))
                     return name;
@@ -286,6 +295,7 @@ namespace FamilyTree.Phone
                 .Where(c => row < 0 || c.row == row)
                 .Select(c => c.element).OfType<T>()
                 .FirstOrDefault(e => NameOf(e) == name
+                    || (e as View)?.GestureRecognizers.Any(g => NameOf(g, e) == name) == true
                     || (e as Entry)?.Placeholder == name || (e as Editor)?.Placeholder == name
                     || (e as Label)?.Text == name || (e as Button)?.Text == name)
             ?? throw new ArgumentException($"Nothing named {name} is on the screen.");
