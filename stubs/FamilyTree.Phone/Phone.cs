@@ -287,8 +287,8 @@ namespace FamilyTree.Phone
         #region Commands
 
         /// <summary>
-        /// The first visible element on the screen named so (x:Name, else an entry's placeholder,
-        /// else a label's or button's text), in the given list row if one is given.
+        /// The first visible element on the screen named so (x:Name, else an entry's placeholder or a
+        /// picker's title, else a label's or button's text), in the given list row if one is given.
         /// </summary>
         public T Find<T>(string name, int row = -1) where T : Element =>
             shown.SelectMany(page => Controls(page))
@@ -296,7 +296,7 @@ namespace FamilyTree.Phone
                 .Select(c => c.element).OfType<T>()
                 .FirstOrDefault(e => NameOf(e) == name
                     || (e as View)?.GestureRecognizers.Any(g => NameOf(g, e) == name) == true
-                    || (e as Entry)?.Placeholder == name || (e as Editor)?.Placeholder == name
+                    || (e as Entry)?.Placeholder == name || (e as Editor)?.Placeholder == name || (e as Picker)?.Title == name
                     || (e as Label)?.Text == name || (e as Button)?.Text == name)
             ?? throw new ArgumentException($"Nothing named {name} is on the screen.");
 
