@@ -320,6 +320,8 @@ namespace FamilyTree.Phone
                     OnUi(() =>
                     {
                         var view = Find<View>(words[1], row);
+                        if (!(view is Button) && !view.GestureRecognizers.Any())
+                            view = Covering(view) ?? view;
                         if (view is Button button)
                             button.SendClicked();
                         else
@@ -355,6 +357,24 @@ namespace FamilyTree.Phone
                     throw new ArgumentException($"Unknown command {words[0]}.");
             }
         }
+
+        /// <summary>
+        /// The button laid over the element (in a later child of a Grid, in a cell that overlaps
+        /// the element's), which a finger on the element taps.
+        /// </summary>
+        static Button Covering(View view)
+        {
+            for (; view.Parent is View parent; view = parent)
+                if (parent is Grid grid)
+                    foreach (var sibling in grid.Children.SkipWhile(c => c != view).Skip(1).Where(c => Overlap(c, view)))
+                        if (Controls(sibling).Select(c => c.element).OfType<Button>().FirstOrDefault() is Button button)
+                            return button;
+            return null;
+        }
+
+        static bool Overlap(View a, View b) =>
+            Grid.GetRow(a) < Grid.GetRow(b) + Grid.GetRowSpan(b) && Grid.GetRow(b) < Grid.GetRow(a) + Grid.GetRowSpan(a)
+            && Grid.GetColumn(a) < Grid.GetColumn(b) + Grid.GetColumnSpan(b) && Grid.GetColumn(b) < Grid.GetColumn(a) + Grid.GetColumnSpan(a);
 
         /// <summary>Answers the waiting alert: yes taps its accept button, no its cancel button.</summary>
         public void Answer(bool accept)

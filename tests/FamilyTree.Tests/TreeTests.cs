@@ -224,9 +224,9 @@ namespace FamilyTree.Tests
             Assert.Equal(new[] { "Lee", "Omar", "Sara" }, cards.Select(c => c.FindByName<Label>("TitleLabel").Text));
             Assert.Equal(new[] { 0.0, 20, 40 }, cards.Select(c => c.FindByName<BoxView>("Spacer").WidthRequest));
 
-            Toggle(cards[1]);
+            Run("tap Omar");
             Assert.Equal(2, Cards().Count);
-            Toggle(cards[1]);
+            Run("tap Omar");
             Assert.Equal(3, Cards().Count);
         }
 
@@ -234,10 +234,7 @@ namespace FamilyTree.Tests
         System.Collections.Generic.List<TreeCardView> Cards() =>
             FamilyTree.Phone.Phone.Controls(Shown<BuildTreePage>()).Select(c => c.element).OfType<TreeCardView>().ToList();
 
-        /// <summary>Taps the card itself, which toggles its node.</summary>
-        void Toggle(TreeCardView card) =>
-            Phone.OnUi(() => FamilyTree.Phone.Phone.Controls(card).Select(c => c.element).OfType<Button>().First().SendClicked());
-
+        /// <summary>Taps a button of the given card (the first such button is not always the one meant).</summary>
         void TapOnCard(TreeCardView card, string button) => Phone.OnUi(() => card.FindByName<Button>(button).SendClicked());
 
         [Fact]
@@ -268,7 +265,7 @@ namespace FamilyTree.Tests
             AddPerson(familyId, "Omar", "Lee");
             OpenTrees();
             Run("select FamilyTreesListView 0");
-            TapOnCard(Cards()[1], "btnEdit");
+            Run("tap btnEdit");
             Run("type Name Omar2", "tap lblDeceased", "tap SaveButton");
 
             var omar = Call(s => s.GetNode(NodeId(familyId, "Omar2")));
@@ -283,7 +280,7 @@ namespace FamilyTree.Tests
             AddPerson(familyId, "Omar", "Lee");
             OpenTrees();
             Run("select FamilyTreesListView 0");
-            TapOnCard(Cards()[1], "btnDelete");
+            Run("tap btnDelete");
 
             Assert.Single(Call(s => s.GetFamilyTreeNodesAsync(familyId)));
             Assert.Single(Cards());
