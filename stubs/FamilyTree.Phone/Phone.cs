@@ -95,7 +95,7 @@ namespace FamilyTree.Phone
             MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (page, alert) =>
             {
                 alerts.Enqueue(alert);
-                Say($"ALERT \"{alert.Title}\" \"{alert.Message}\" [{alert.Accept}] [{alert.Cancel}]");
+                Say(AlertLine(alert));
             });
 
             shown = new List<Page>();
@@ -209,9 +209,12 @@ namespace FamilyTree.Phone
                 }
             }
             if (Alert != null)
-                screen.AppendLine($"ALERT \"{Alert.Title}\" \"{Alert.Message}\" [{Alert.Accept}] [{Alert.Cancel}]");
+                screen.AppendLine(AlertLine(Alert));
             return screen.ToString();
         }
+
+        static string AlertLine(AlertArguments alert) =>
+            $"ALERT \"{alert.Title}\" \"{alert.Message}\" [{alert.Accept}] [{alert.Cancel}]";
 
         /// <summary>The visible elements under the page, in layout order, each with its list row (-1 outside lists).</summary>
         public static IEnumerable<(Element element, int row)> Controls(Element element, int row = -1)

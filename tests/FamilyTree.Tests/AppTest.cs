@@ -34,6 +34,15 @@ namespace FamilyTree.Tests
             Directory.Delete(Home, true);
         }
 
+        /// <summary>A file of the given size that the camera and gallery hand back for the setting.</summary>
+        protected string DeviceFile(string setting, int size)
+        {
+            var path = Path.Combine(Home, setting);
+            File.WriteAllBytes(path, Enumerable.Range(0, size).Select(i => (byte)i).ToArray());
+            Environment.SetEnvironmentVariable(setting, path);
+            return path;
+        }
+
         /// <summary>Calls the backend through the app's own ServiceManager and RestService.</summary>
         protected static T Call<T>(Func<ServiceManager, Task<T>> call) =>
             Task.Run(() => call(new ServiceManager(new RestService.RestService()))).GetAwaiter().GetResult();

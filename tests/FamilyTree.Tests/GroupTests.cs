@@ -135,9 +135,7 @@ namespace FamilyTree.Tests
             Assert.Equal("First", Phone.Find<Label>("TextLabel").Text);
             Assert.Equal(2, FamilyTree.Phone.Phone.ImageBytes(Phone.Find<Image>("PostImage").Source));
 
-            var photo = Path.Combine(Home, "photo.jpg");
-            File.WriteAllBytes(photo, new byte[] { 9, 9, 9 });
-            Environment.SetEnvironmentVariable("FAMILYTREE_PHOTO", photo);
+            DeviceFile("FAMILYTREE_PHOTO", 3);
             Run("tap CameraTapGestureRecognizer", "type Post Second", "tap SendTapGestureRecognizer");
 
             var posts = Call(s => s.GetPostsAsync(groupId));

@@ -15,15 +15,6 @@ namespace FamilyTree.Tests
     {
         int user;
 
-        /// <summary>A file of the given size that the camera and gallery hand back for the setting.</summary>
-        string DeviceFile(string setting, int size)
-        {
-            var path = Path.Combine(Home, setting);
-            File.WriteAllBytes(path, Enumerable.Range(0, size).Select(i => (byte)i).ToArray());
-            Environment.SetEnvironmentVariable(setting, path);
-            return path;
-        }
-
         /// <summary>Signs in and gives the user a family with its own node; returns the family id.</summary>
         int Family(string name = "Lee", int admin = 0)
         {
