@@ -291,17 +291,20 @@ namespace FamilyTree.Phone
 
         /// <summary>
         /// The first visible element on the screen named so (x:Name, else an entry's placeholder or a
-        /// picker's title, else a label's or button's text), in the given list row if one is given.
+        /// picker's title, else a label's or button's text); with N given, the one in list row N,
+        /// else the N-th (from 0, in screen order) of those outside lists.
         /// </summary>
-        public T Find<T>(string name, int row = -1) where T : Element =>
-            shown.SelectMany(page => Controls(page))
-                .Where(c => row < 0 || c.row == row)
-                .Select(c => c.element).OfType<T>()
-                .FirstOrDefault(e => NameOf(e) == name
+        public T Find<T>(string name, int row = -1) where T : Element
+        {
+            var named = shown.SelectMany(page => Controls(page))
+                .Where(c => c.element is T e && (NameOf(e) == name
                     || (e as View)?.GestureRecognizers.Any(g => NameOf(g, e) == name) == true
                     || (e as Entry)?.Placeholder == name || (e as Editor)?.Placeholder == name || (e as Picker)?.Title == name
-                    || (e as Label)?.Text == name || (e as Button)?.Text == name)
-            ?? throw new ArgumentException($"Nothing named {name} is on the screen.");
+                    || (e as Label)?.Text == name || (e as Button)?.Text == name)).ToList();
+            return (T)(named.FirstOrDefault(c => row < 0 || c.row == row).element
+                    ?? named.Where(c => c.row < 0).Skip(row).FirstOrDefault().element)
+                ?? throw new ArgumentException($"Nothing named {name} is on the screen.");
+        }
 
         /// <summary>Does what the command says, as a finger would, and waits until the app is idle.</summary>
         public void Do(string command)

@@ -225,9 +225,6 @@ namespace FamilyTree.Tests
         System.Collections.Generic.List<TreeCardView> Cards() =>
             FamilyTree.Phone.Phone.Controls(Shown<BuildTreePage>()).Select(c => c.element).OfType<TreeCardView>().ToList();
 
-        /// <summary>Taps a button of the given card (the first such button is not always the one meant).</summary>
-        void TapOnCard(TreeCardView card, string button) => Phone.OnUi(() => card.FindByName<Button>(button).SendClicked());
-
         [Fact]
         public void AddPersonStoresTheChildAndAnnouncesABirthToday()
         {
@@ -236,8 +233,7 @@ namespace FamilyTree.Tests
             DeviceFile("FAMILYTREE_PHOTO", 50);
             OpenTrees();
             Run("select FamilyTreesListView 0");
-            TapOnCard(Cards()[1], "btnAddChild");
-            Run("tap SaveButton");
+            Run("tap btnAddChild 1", "tap SaveButton");
             var page = Phone.ShownPages.OfType<Views.FamilyTreeNode>().Single();
             Assert.Equal(Translator.Translate("EnterName"), ViewModel<FamilyTreeNodeViewModel>(page).Result);
             Run("type Name Mona", "pick Gender 1", "tap GetPhotoButton", "tap SaveButton");
