@@ -38,9 +38,11 @@ namespace FamilyTree
             if (file == null)
                 return null;
 
-            Stream stream = file.GetStream();
-            file.Dispose();
-            return ReadFully(stream);
+            using (Stream stream = file.GetStream())
+            {
+                file.Dispose();
+                return ReadFully(stream);
+            }
         }
 
 
@@ -65,9 +67,11 @@ namespace FamilyTree
             if (file == null)
                 return null;
 
-            Stream stream = file.GetStream();
-            file.Dispose();
-            return ReadFully(stream);
+            using (Stream stream = file.GetStream())
+            {
+                file.Dispose();
+                return ReadFully(stream);
+            }
         }
 
 

@@ -39,11 +39,14 @@ namespace FamilyTree.ViewModels
             try
             {
                 // The picked video is copied into memory in full and then disposed, so the comment
-                // holds its own bytes and not an open file stream.
+                // holds its own bytes and not an open file stream. A cancelled pick leaves no video.
                 MemoryStream ms = new MemoryStream();
                 var video = await MediaPlugin.PickVideo();
-                video.GetStream().CopyTo(ms);
-                video.Dispose();
+                if (video == null)
+                    return;
+                using (video)
+                using (Stream stream = video.GetStream())
+                    stream.CopyTo(ms);
                 CurrentTreeComment.CommentVideo = ms.ToArray();
             }
             catch (Exception ex)

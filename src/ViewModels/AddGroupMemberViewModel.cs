@@ -43,13 +43,21 @@ namespace FamilyTree.ViewModels
         {
             ServiceManager serviceManager = new ServiceManager(new RestService.RestService());
             var user = await serviceManager.GetUserByEmailAsync(Email);
-            // If no user has this e-mail, the member is still sent with user id 0.
+            // If no user has this e-mail, the service hands back an empty user (id 0): nothing is
+            // added and no one is notified.
             int userId = 0;
             if (user != null)
                 userId = user.Id;
+            if (userId == 0)
+            {
+                Result = Translator.Translate("MemberNotAdded");
+                return;
+            }
 
             Models.GroupMember member = new Models.GroupMember { GroupId = GroupId, GroupMemberUserId = userId };
             Result = await serviceManager.AddGroupMemberAsync(member);
+            if (!string.IsNullOrEmpty(Result))
+                return;
 
             // Add Notification For User
             string mes = Translator.Translate("AddGroupMemberMessage");
@@ -57,7 +65,6 @@ namespace FamilyTree.ViewModels
             // The translated template has the placeholders <UserName> and <GroupName>, and both
             // are replaced here.
             mes = mes.Replace("<UserName>", LoginUser.UserName).Replace("<GroupName>", GroupName);
-            // The notification is sent even when the add fails or the user was not found.
             await serviceManager.AddNotificationAsync(new Models.Notification { UserId = member.GroupMemberUserId, Message = mes, Title = title, Seen = false });
 
 

@@ -149,10 +149,13 @@ namespace FamilyTree.ViewModels
             else
             {
                 Result = await serviceManager.UpdateProfileAsync(CurrentUser);
-                // The global login state is updated only after the server call, using the values
-                // that were sent.
-                LoginUser.ProfilePicture = CurrentUser.ProfilePicture;
-                LoginUser.Language = CurrentUser.LanguageId;
+                // The global login state takes the values that were sent only once the server
+                // has saved them.
+                if (string.IsNullOrEmpty(Result))
+                {
+                    LoginUser.ProfilePicture = CurrentUser.ProfilePicture;
+                    LoginUser.Language = CurrentUser.LanguageId;
+                }
             }
 
         }

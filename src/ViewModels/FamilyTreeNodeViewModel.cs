@@ -20,6 +20,7 @@ namespace FamilyTree.ViewModels
         string _result;
         bool _showResult;
         bool _isDeceased;
+        bool _wasDeceased;
         string _aliveColor = "#9ECC3B";
         string _deceasedColor = "#9ECC3B";
         #endregion
@@ -168,9 +169,8 @@ namespace FamilyTree.ViewModels
             var serviceManager = new ServiceManager(rService);
             Result = await serviceManager.updateNode(CurrentNode);
 
-            // An obituary is posted on every update while IsDeceased is true, not only when the
-            // state changes.
-            if (IsDeceased)
+            // An obituary is posted only when this edit marks the relative deceased.
+            if (IsDeceased && !_wasDeceased)
             {
                 var newBindingContextAC = new AddCommentViewModel();
                 newBindingContextAC.SetBinding(CurrentNode.FamilyId);
@@ -235,6 +235,7 @@ namespace FamilyTree.ViewModels
                 // The death date is saved before IsDeceased is set, because that setter overwrites
                 // it: false clears it and true stamps today.
                 var deathDate = CurrentNode.DeathDate;
+                _wasDeceased = deathDate.HasValue;
                 IsDeceased = false;
                 if (deathDate.HasValue)
                 {

@@ -47,12 +47,12 @@ namespace FamilyTree.ViewModels
                 }
             };
 
-            // Registration validates last name, email, phone and password, none of which is set
-            // here; when validation fails the returned id is 0.
-            var guestUserId = await viewModel.ResigterAsync();
+            // The guest has no last name, email, phone or password, so it is registered with the
+            // service directly and not through the form's validation.
+            var serviceManager = new ServiceManager(new RestService.RestService());
+            var guestUserId = await serviceManager.RegisterAsync(viewModel.RegisterUser);
             Family.FamilyGuestUserId = guestUserId;
 
-            var serviceManager = new ServiceManager(new RestService.RestService());
             var result = await serviceManager.AddFamilyAsync(this.Family);
         }
 

@@ -102,9 +102,9 @@ namespace FamilyTree.ViewModels
                 var rService = new RestService.RestService();
                 var serviceManager = new ServiceManager(rService);
 
-                // The success text is set before the call and stays whatever the service returns.
-                Result = "User registered successfully";
+                // The service returns 0 when the registration fails.
                 result = await serviceManager.RegisterAsync(this.RegisterUser);
+                Result = result != 0 ? "User registered successfully" : "Registration failed";
             }
             return result;
         }

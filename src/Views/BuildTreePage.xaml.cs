@@ -46,10 +46,10 @@ namespace FamilyTree.Views
                 {
                     await TreeRoot.FillTreeView(TreeId);
                 }
-                // IsBusy is set but never cleared here, unlike the overlay and indicator.
                 this.GridIndecator.IsVisible = false;
                 this.AcIndicator.IsVisible = false;
                 this.AcIndicator.IsRunning = false;
+                this.IsBusy = false;
             });
         }
 
@@ -73,6 +73,7 @@ namespace FamilyTree.Views
             this.GridIndecator.IsVisible = false;
             this.AcIndicator.IsVisible = false;
             this.AcIndicator.IsRunning = false;
+            this.IsBusy = false;
         }
 
         void btnBack_Clicked(object sender, System.EventArgs e)

@@ -25,10 +25,10 @@ namespace FamilyTree.Views
         {
             await viewModel.GetFamilyTreeCommentsAsync();
 
+            // Cleared first, so a screen that appears twice does not show the comments twice.
+            CommentStack.Children.Clear();
             foreach(var commentDTO in viewModel.Comments)
             {
-                // Each appearance appends to CommentStack without clearing it, so a screen that
-                // appears twice shows the loaded comments again below the earlier ones.
                 CommentStack.Children.Add(new CommentView(commentDTO));
             }
         }

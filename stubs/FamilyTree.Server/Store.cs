@@ -53,11 +53,12 @@ namespace FamilyTree.Server
 
         #region Accounts
 
+        /// <summary>A family's guest (no password, signed in by tree code only) never counts as taken.</summary>
         public IResult Register(User user)
         {
             bool taken = user.SocialType != null
                 ? Users.Any(u => u.SocialType == user.SocialType && u.SocialId == user.SocialId)
-                : Users.Any(u => string.Equals(u.Email, user.Email, StringComparison.OrdinalIgnoreCase));
+                : !string.IsNullOrEmpty(user.Password) && Users.Any(u => string.Equals(u.Email, user.Email, StringComparison.OrdinalIgnoreCase));
             if (taken)
                 return Results.Json(new ResponseError { ErrorCode = "409", Message = "This account is registered already." }, statusCode: StatusCodes.Status409Conflict);
             user.Id = NextId(Users, u => u.Id);

@@ -25,6 +25,8 @@ namespace FamilyTree.Tests
         {
             Run("tap lblSignUp", "type FirstName Ann", "type LastName Lee", "type Email ann@family.example",
                 "type Phone 555", "type Password pw1", "type ConfirmPassword pw1", "tap RegisterButton", "yes");
+            Run("tap RegisterButton");
+            Assert.Equal("Registration failed", AlertMessage());
 
             var result = Call(s => s.LoginAsync(new Credential { UserName = "ann@family.example", Password = "pw1" }));
             Assert.Equal("", result.Result);

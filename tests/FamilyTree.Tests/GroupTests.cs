@@ -83,8 +83,12 @@ namespace FamilyTree.Tests
             Run("tap btnMembers 0", "tap AddMemberButton");
             Run($"type \"{Translator.Translate("Email")}\" nobody@family.example", "tap SaveButton");
             Assert.Equal(Translator.Translate("MemberNotAdded"), AlertMessage());
+            Assert.Empty(Call(s => s.GetNotificationsAsync(0)));
             Run($"type \"{Translator.Translate("Email")}\" sam@family.example", "tap SaveButton");
             Assert.Equal(Translator.Translate("MemberAdded"), AlertMessage());
+            Run("tap AddMemberButton", $"type \"{Translator.Translate("Email")}\" sam@family.example", "tap SaveButton");
+            Assert.Equal(Translator.Translate("MemberNotAdded"), AlertMessage());
+            Run("tap BackButton");
 
             Assert.IsType<GroupsPage>(Phone.ShownPages.Last());
             Assert.Contains("Sam Lee", ViewModel<GroupsViewModel>(Phone.ShownPages.Last()).Members.Select(m => m.GroupMemberUserName));

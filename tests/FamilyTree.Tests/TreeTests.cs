@@ -71,6 +71,7 @@ namespace FamilyTree.Tests
             var node = Call(s => s.GetNode(Call(m => m.GetFamilyTreeIdAsync(family.Id))));
             Assert.Equal((true, 1), (node.IsFamilyTree, node.Level));
             Assert.Equal(File.ReadAllBytes(photo), node.Photo);
+            Assert.Equal("Lee - Guest", Call(s => s.GetUserAsync(family.FamilyGuestUserId)).FirstName);
             Assert.Equal(family.Id, ViewModel<ManageFamilyViewModel>(Shown<ManageFamilyPage>()).FamilyTrees.Single().Id);
         }
 
@@ -116,6 +117,8 @@ namespace FamilyTree.Tests
         {
             var familyId = Family();
             ViewTree();
+            Run("tap VideoTapGestureRecognizer");
+            Assert.DoesNotContain(Phone.Lines, l => l.StartsWith("ERROR"));
             Run("type Post Hello", "tap SendTapGestureRecognizer");
             DeviceFile("FAMILYTREE_PHOTO", 200);
             Run("type Post Look", "tap CameraTapGestureRecognizer");
@@ -123,11 +126,11 @@ namespace FamilyTree.Tests
             Run("tap VideoTapGestureRecognizer");
 
             var comments = Call(s => s.GetFamilyTreeCommentsAsync(familyId));
-            Assert.Equal(new[] { "", "Look", "Hello" }, comments.Select(c => c.Comment));
+            Assert.Equal(new[] { "", "Look", "Hello", null }, comments.Select(c => c.Comment));
             Assert.Equal(500, comments[0].CommentVideo.Length);
             Assert.Equal(200, comments[1].CommentImage.Length);
             var views = Shown<FamilyImagePage>().FindByName<StackLayout>("CommentStack").Children.Cast<CommentView>().ToList();
-            Assert.Equal(3, views.Count);
+            Assert.Equal(4, views.Count);
             Assert.Equal(200, FamilyTree.Phone.Phone.ImageBytes(views[1].FindByName<Image>("CommentImage").Source));
         }
 
@@ -257,6 +260,7 @@ namespace FamilyTree.Tests
 
             var omar = Call(s => s.GetNode(NodeId(familyId, "Omar2")));
             Assert.Equal(DateTime.Now.Date, omar.DeathDate.Value.Date);
+            Run("tap btnEdit", "type Name Omar3", "tap SaveButton");
             Assert.Equal(Translator.Translate("Obituary").Replace("<DeseasedName>", "Omar2"), Call(s => s.GetFamilyTreeCommentsAsync(familyId)).Single().Comment);
         }
 
