@@ -20,8 +20,8 @@ namespace FamilyTree
         /// </summary>
         public static int Language { get; set; }
 
-        public static bool IsSocailLogin { get; set; }
-        public static int SocailLoginType { get; set; }
+        public static bool IsSocialLogin { get; set; }
+        public static int SocialLoginType { get; set; }
 
         public static FacebookProfile FbProfile { get; set; }
         public static TwitterProfile TProfile { get; set; }

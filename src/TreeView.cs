@@ -18,7 +18,7 @@ namespace FamilyTree
         #region properties 
         public int TreeId { get; set; }
         #endregion
-        #region Contructors
+        #region Constructors
         public TreeView()
         {
             this.ViewModel = new TreeViewModel();
@@ -43,7 +43,7 @@ namespace FamilyTree
         public async Task FillTreeView(int treeId)
         {
             this.TreeId = treeId;
-            await InitilizeViewModel();
+            await InitializeViewModel();
             this.NodeCreationFactory =()=>new TreeNodeView { HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.Start };
             this.HeaderCreationFactory = () => new TreeCardView { HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.Start };
             this.HeaderCreationFactory = () => new TreeCardView
@@ -55,12 +55,12 @@ namespace FamilyTree
             this.BindingContext = this.ViewModel.MyTree;
 
         }
-        private async Task InitilizeViewModel()
+        private async Task InitializeViewModel()
         {
             // A new service manager is built per load. Request errors reach the caller of
             // FillTreeView.
-            var  manger = new RestService.ServiceManager(new RestService.RestService());
-            var nodes = await manger.GetFamilyTreeNodesAsync(this.TreeId);
+            var  manager = new RestService.ServiceManager(new RestService.RestService());
+            var nodes = await manager.GetFamilyTreeNodesAsync(this.TreeId);
             this.ViewModel = new TreeViewModel(nodes);
         }
         #endregion

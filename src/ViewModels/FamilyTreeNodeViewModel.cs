@@ -70,7 +70,7 @@ namespace FamilyTree.ViewModels
             get { return _deceasedColor; }
             // Setting DeceasedColor stamps today's date as the death date, overwriting any loaded
             // date; callers that keep a stored date must restore it afterwards.
-            set { Set("DeseasedColor", ref _deceasedColor, value); CurrentNode.DeathDate = DateTime.Now.Date; OnPropertyChanged("DeceasedColor"); }
+            set { Set("DeceasedColor", ref _deceasedColor, value); CurrentNode.DeathDate = DateTime.Now.Date; OnPropertyChanged("DeceasedColor"); }
         }
 
         public bool IsDeceased

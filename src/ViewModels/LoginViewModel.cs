@@ -122,7 +122,7 @@ namespace FamilyTree.ViewModels
 
             // Type 1 uses the FbProfile id and type 2 the TProfile id_str; any other value leaves
             // a blank LoginResult, so the user fields are set from its defaults.
-            switch (LoginUser.SocailLoginType)
+            switch (LoginUser.SocialLoginType)
             {
                 case 1:
 

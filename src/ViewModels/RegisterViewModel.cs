@@ -68,7 +68,7 @@ namespace FamilyTree.ViewModels
         /// name, email, phone, password. A social account (with a SocialId) needs the first name
         /// only, since its profile gives nothing else.
         /// </summary>
-        public async Task<int> ResigterAsync()
+        public async Task<int> RegisterAsync()
         {
             int result = 0;
             bool social = !string.IsNullOrEmpty(RegisterUser.SocialId);

@@ -27,7 +27,7 @@ namespace FamilyTree.ViewModels
         /// Each call builds a new ServiceManager and RestService. Result is assigned only after the
         /// awaited call returns, so an exception leaves the previous Result shown.
         /// </summary>
-        public async Task ResetPAsswordAsync()
+        public async Task ResetPasswordAsync()
         {
             
             // Nothing here checks Email, so a null or empty address goes to the service as is.

@@ -48,7 +48,7 @@ namespace FamilyTree.Views
             await viewModel.SetBinding();
         }
 
-        void LabalTap_Tapped(object sender, EventArgs e)
+        void LabelTap_Tapped(object sender, EventArgs e)
         {
             // Tapping the result message hides it.
             viewModel.ShowResult = false;

@@ -29,7 +29,7 @@ namespace FamilyTree.Views
             // built that way never reloads on request.
             MessagingCenter.Subscribe<FamilyTreeNodeViewModel>(this, "RefreshPage", async (sender) =>
             {
-                this.GridIndecator.IsVisible = true;
+                this.GridIndicator.IsVisible = true;
                 this.AcIndicator.IsVisible = true;
                 this.AcIndicator.IsRunning = true;
                 this.IsBusy = true;
@@ -46,7 +46,7 @@ namespace FamilyTree.Views
                 {
                     await TreeRoot.FillTreeView(TreeId);
                 }
-                this.GridIndecator.IsVisible = false;
+                this.GridIndicator.IsVisible = false;
                 this.AcIndicator.IsVisible = false;
                 this.AcIndicator.IsRunning = false;
                 this.IsBusy = false;
@@ -55,7 +55,7 @@ namespace FamilyTree.Views
 
         async void ContentPage_Appearing(object sender, EventArgs e)
         {
-            this.GridIndecator.IsVisible = true;
+            this.GridIndicator.IsVisible = true;
             this.AcIndicator.IsVisible = true;
             this.AcIndicator.IsRunning = true;
             this.IsBusy = true;
@@ -70,7 +70,7 @@ namespace FamilyTree.Views
             {
                 await TreeRoot.FillTreeView(TreeId);
             }
-            this.GridIndecator.IsVisible = false;
+            this.GridIndicator.IsVisible = false;
             this.AcIndicator.IsVisible = false;
             this.AcIndicator.IsRunning = false;
             this.IsBusy = false;

@@ -46,7 +46,7 @@ namespace FamilyTree.Views
 
             // Social-login users cannot change their password here, so both password entries are
             // hidden.
-            if (LoginUser.IsSocailLogin)
+            if (LoginUser.IsSocialLogin)
             {
                 NewPassword.IsVisible = false;
                 ConfirmPassword.IsVisible = false;

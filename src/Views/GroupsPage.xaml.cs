@@ -128,7 +128,7 @@ namespace FamilyTree.Views
         /// </summary>
         /// <param name="sender">sender</param>
         /// <param name="e">event args</param>
-        private void LabalTap_Tapped(object sender, EventArgs e)
+        private void LabelTap_Tapped(object sender, EventArgs e)
         {
             this.viewModel.ShowResult = false;
         }

@@ -115,8 +115,8 @@ namespace FamilyTree.Views
         /// </summary>
         async Task SocialLoginAsync(int socialLoginType)
         {
-            LoginUser.IsSocailLogin = true;
-            LoginUser.SocailLoginType = socialLoginType;
+            LoginUser.IsSocialLogin = true;
+            LoginUser.SocialLoginType = socialLoginType;
             viewModel.Busy = true;
             await viewModel.SocialLoginAsync();
             viewModel.Busy = false;

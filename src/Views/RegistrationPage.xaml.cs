@@ -14,13 +14,13 @@ namespace FamilyTree.Views
         {
             InitializeComponent();
             // This must be the same instance the XAML grid binds to, so values typed into the
-            // entries reach ResigterAsync.
+            // entries reach RegisterAsync.
             viewModel = (RegisterViewModel)Resources["viewModel"];
         }
 
         private async void RegisterButton_Clicked(object sender, EventArgs e)
         {
-            await viewModel.ResigterAsync();
+            await viewModel.RegisterAsync();
             // A null or empty Result means there is nothing to report, so no alert is shown.
             if (!string.IsNullOrEmpty(viewModel.Result))
             {
@@ -31,11 +31,11 @@ namespace FamilyTree.Views
 
         private async void ContentPage_Appearing(object sender, EventArgs e)
         {
-            if (LoginUser.IsSocailLogin)
+            if (LoginUser.IsSocialLogin)
             {
                 // Only types 1 and 2 build a new RegisterUser. Any other type registers whatever
                 // RegisterUser already holds.
-                switch (LoginUser.SocailLoginType)
+                switch (LoginUser.SocialLoginType)
                 {
                     case 1:
                         viewModel.RegisterUser = new Models.User
@@ -59,7 +59,7 @@ namespace FamilyTree.Views
                 }
                 // Appearing fires each time the page is shown, so this registration can run more
                 // than once.
-                await viewModel.ResigterAsync();
+                await viewModel.RegisterAsync();
                 // Moves to sign-in whatever the outcome, and Result is never shown on this path.
                 Device.BeginInvokeOnMainThread(() => Application.Current.MainPage = new LoginPage());
             }

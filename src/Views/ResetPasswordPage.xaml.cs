@@ -23,7 +23,7 @@ namespace FamilyTree.Views
         /// </summary>
         private async void SendButton_Clicked(object sender, EventArgs e)
         {
-            await viewModel.ResetPAsswordAsync();
+            await viewModel.ResetPasswordAsync();
             Device.BeginInvokeOnMainThread(() =>
             {
 

@@ -88,11 +88,11 @@ namespace FamilyTree.Views
                 LoginUser.Email = "";
 
                 LoginUser.FbProfile = null;
-                LoginUser.IsSocailLogin = false;
+                LoginUser.IsSocialLogin = false;
                 LoginUser.LoginType = 0;
 
                 LoginUser.ProfilePicture = null;
-                LoginUser.SocailLoginType = 0;
+                LoginUser.SocialLoginType = 0;
                 LoginUser.TProfile = null;
                 LoginUser.TreeCode = "";
                 LoginUser.UserName = "";
