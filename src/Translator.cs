@@ -1,7 +1,6 @@
 using System;
 using System.Reflection;
 using System.Resources;
-using System.Globalization;
 
 namespace FamilyTree
 {
@@ -21,20 +20,17 @@ namespace FamilyTree
             // Any other value keeps the previous manager, which starts as the AppResources set.
             switch(LoginUser.Language)
             {
-                case 0:
-                    CultureInfo ci = new CultureInfo("ar");
+                case (int)Languages.Arabic:
                     ResMgr = new Lazy<ResourceManager>(
                         () => new ResourceManager("FamilyTree.Resx.Arabic"
                             , typeof(Translator).GetTypeInfo().Assembly));
                     break;
-                case 1:
-                    CultureInfo fr = new CultureInfo("fr");
+                case (int)Languages.Kurdish:
                     ResMgr = new Lazy<ResourceManager>(
                         () => new ResourceManager("FamilyTree.Resx.Kurdi"
                             , typeof(Translator).GetTypeInfo().Assembly));
                     break;
-                case 2:
-                    CultureInfo en = new CultureInfo("en");
+                case (int)Languages.English:
                     ResMgr = new Lazy<ResourceManager>(
                         () => new ResourceManager("FamilyTree.Resx.English"
                             , typeof(Translator).GetTypeInfo().Assembly));

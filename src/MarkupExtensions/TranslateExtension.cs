@@ -31,20 +31,20 @@ namespace FamilyTree.MarkupExtensions
         {
             switch (LoginUser.Language)
             {
-                case 0:
+                case (int)Languages.Arabic:
                     ci = new CultureInfo("ar");
                     ResMgr = new Lazy<ResourceManager>(
                         () => new ResourceManager(
                             "FamilyTree.Resx.Arabic", typeof(TranslateExtension).GetTypeInfo().Assembly));
                     break;
-                case 1:
+                case (int)Languages.Kurdish:
                     // Kurdish resources are paired with the "fr" culture.
                     ci = new CultureInfo("fr");
                     ResMgr = new Lazy<ResourceManager>(
                         () => new ResourceManager(
                             "FamilyTree.Resx.Kurdi", typeof(TranslateExtension).GetTypeInfo().Assembly));                    
                     break;
-                case 2:
+                case (int)Languages.English:
                     ci = new CultureInfo("en");
                     ResMgr = new Lazy<ResourceManager>(
                         () => new ResourceManager(

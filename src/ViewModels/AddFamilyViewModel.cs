@@ -74,7 +74,7 @@ namespace FamilyTree.ViewModels
             // Every family gets a guest user named after it. For family "Smith", both the first
             // name and the e-mail become "Smith - Guest". It has no last name, phone or password,
             // so it is registered with the service directly and not through the form's validation.
-            RegisterViewModel model = new RegisterViewModel { RegisterUser = new Models.User { FirstName = CurrentFamily.FamilyName + " - Guest", LanguageId = 0, Email = CurrentFamily.FamilyName + " - Guest" } };
+            RegisterViewModel model = new RegisterViewModel { RegisterUser = new Models.User { FirstName = CurrentFamily.FamilyName + " - Guest", LanguageId = (int)Languages.Arabic, Email = CurrentFamily.FamilyName + " - Guest" } };
             int guestResult = await serviceManager.RegisterAsync(model.RegisterUser);
 
             // The guest must be registered first, because the family record stores the guest's id.

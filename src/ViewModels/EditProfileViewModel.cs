@@ -40,13 +40,13 @@ namespace FamilyTree.ViewModels
 
                 switch (_language)
                 {
-                    case 0:
+                    case (int)Languages.Arabic:
                         ArabicColor = "#4F612B";
                         break;
-                    case 1:
+                    case (int)Languages.Kurdish:
                         KurdishColor = "#4F612B";
                         break;
-                    case 2:
+                    case (int)Languages.English:
                         EnglishColor = "#4F612B";
                         break;
                 }

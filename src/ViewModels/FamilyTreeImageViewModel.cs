@@ -104,7 +104,7 @@ namespace FamilyTree.ViewModels
             }
 
             ServiceManager serviceManager = new ServiceManager(new RestService.RestService());
-            string appLink = await serviceManager.GetAppLink((int)deviceType);
+            string appLink = await serviceManager.GetAppLink(deviceType);
             // The share message template has an <AppLink> placeholder, which is filled here.
             shareAppMessage = shareAppMessage.Replace("<AppLink>",appLink);
 

@@ -43,7 +43,7 @@ namespace FamilyTree.ViewModels
                 RegisterUser = new User
                 {
                     FirstName = Family.FamilyName + " - Guest",
-                    LanguageId = 0
+                    LanguageId = (int)Languages.Arabic
                 }
             };
 

@@ -107,7 +107,7 @@ namespace FamilyTree.ViewModels
             {
                 // Login type 2 is the tree-code login set in LoginWithCodeViewModel; those users
                 // get false. The setter's value is stored but never read.
-                if (LoginUser.LoginType == 2)
+                if (LoginUser.LoginType == (int)Helpers.LoginType.GuestUser)
                 {
                     return false;
                 }

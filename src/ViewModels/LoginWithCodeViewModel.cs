@@ -19,7 +19,7 @@ namespace FamilyTree.ViewModels
         public void Login()
         {
             LoginUser.TreeCode = Code;
-            LoginUser.LoginType = 2;
+            LoginUser.LoginType = (int)Helpers.LoginType.GuestUser;
         }
     }
 }

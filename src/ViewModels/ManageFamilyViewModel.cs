@@ -47,7 +47,7 @@ namespace FamilyTree.ViewModels
         {
             get
             {
-                if (LoginUser.LoginType == 2)
+                if (LoginUser.LoginType == (int)Helpers.LoginType.GuestUser)
                 {
                     return false;
                 }

@@ -42,7 +42,7 @@ namespace FamilyTree.Views
                         {
                             FirstName = LoginUser.FbProfile.FirstName,
                             LastName = LoginUser.FbProfile.LastName,
-                            LanguageId = 0,
+                            LanguageId = (int)Languages.Arabic,
                             SocialType = 1,
                             SocialId = LoginUser.FbProfile.Id
                         };
@@ -51,7 +51,7 @@ namespace FamilyTree.Views
                         viewModel.RegisterUser = new Models.User
                         {
                             FirstName = LoginUser.TProfile.name,
-                            LanguageId = 0,
+                            LanguageId = (int)Languages.Arabic,
                             SocialType = 2,
                             SocialId = LoginUser.TProfile.id_str
                         };

@@ -63,13 +63,13 @@ namespace FamilyTree.Views
             switch (Device.RuntimePlatform)
             {
                 case Device.UWP:
-                    platform = 1;
+                    platform = (int)Helpers.DeviceType.UWP;
                     break;
                 case Device.Android:
-                    platform = 2;
+                    platform = (int)Helpers.DeviceType.Android;
                     break;
                 case Device.iOS:
-                    platform = 3;
+                    platform = (int)Helpers.DeviceType.iOS;
                     break;
             }
             var serviceManager = new ServiceManager(new RestService.RestService());

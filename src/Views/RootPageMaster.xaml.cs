@@ -24,7 +24,7 @@ namespace FamilyTree.Views
             {
                 // LoginType 2 gets the shorter list, without profile editing, buying, sharing or
                 // gifting trees.
-                if (LoginUser.LoginType == 2)
+                if (LoginUser.LoginType == (int)Helpers.LoginType.GuestUser)
                 {
                     // Items with no TargetType (LogOut, and ShareApp in the full list) have no
                     // page to open, so whoever handles the selection must act on them by Id.
